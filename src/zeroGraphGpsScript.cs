@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds a single Text reference; this class sets no value.
+/// </summary>
+public class zeroGraphGpsScript : MonoBehaviour
+{
+	public Text graphDistText;
+}
