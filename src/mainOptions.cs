@@ -70,9 +70,8 @@ public class mainOptions : MonoBehaviour {
              PlayerPrefs.Save();
         }
 
-        // Only "mph" changes the toggle, and enabled makes it usable without switching it on, so
-        // the stored unit is not reflected in isOn here.
-        if (PlayerPrefs.GetString("unite") == "mph") { mphToggle.enabled = true; }
+        // Only "mph" changes the toggle: the stored unit switches it on.
+        if (PlayerPrefs.GetString("unite") == "mph") { mphToggle.isOn = true; }
 
         
         // Les commandes OBD2 2.0
@@ -95,7 +94,7 @@ public class mainOptions : MonoBehaviour {
         generateListProto();
         SV_proto.SetActive(false);
 
-		// The "Scripts" object has to carry an obdNet component, or saving the timeout and loop
+		// The "Scripts" object has to carry an obdNet component, or saving the delay and loop
 		// settings fails.
 		obdNetwork = GameObject.Find("Scripts").GetComponent<obdNet>();
 		networkMode = PlayerPrefs.GetString("networkMode");
@@ -317,21 +316,16 @@ public class mainOptions : MonoBehaviour {
 		}
 		if ((inputToBT.text != string.Empty) && (inputToBT.text != null)) {
 			PlayerPrefs.SetInt("timeout", int.Parse(inputToBT.text));
-			// The timeout field's value is pushed into obdNetwork.cmdDelay here, while the delay
-			// field's value is only stored under "cmdDelay" and never pushed to obdNetwork.
-			obdNetwork.cmdDelay = IntParseFast(inputToBT.text);
 		}
 
 		if ((inputDelay.text != string.Empty) && (inputDelay.text != null)) {
 			PlayerPrefs.SetFloat("cmdDelay", float.Parse(inputDelay.text));
+			obdNetwork.cmdDelay = float.Parse(inputDelay.text);
 		}
 
 		if ((inputLoop.text != string.Empty) && (inputLoop.text != null)) {
 			PlayerPrefs.SetFloat("cmdLoop", float.Parse(inputLoop.text));
-			// The loop count is stored as a float but sent to obdNetwork through digit parsing, so
-			// an entry such as "2.5" is kept as 2.5 while obdNetwork receives a value built from
-			// the '.' character as well.
-			obdNetwork.cmdLoop = IntParseFast(inputLoop.text);
+			obdNetwork.cmdLoop = float.Parse(inputLoop.text);
 		}
 
 		if ((optionTimeoutObd2InputField.text != string.Empty) && (optionTimeoutObd2InputField.text != null)) {
