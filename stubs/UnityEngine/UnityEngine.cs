@@ -374,25 +374,28 @@ namespace UnityEngine
 
 		public static void frame ()
 		{
-			foreach (string m in new[] { "Start", "Update", null, "LateUpdate" }) {
-				if (m == null) {
-					foreach (Routine r in coroutines.ToList ())
-						if (!r.owner.gameObject.activeInHierarchy)
-							coroutines.Remove (r);
-						else if (Time.realtimeSinceStartup >= r.until)
-							step (r);
-					continue;
-				}
-				foreach (MonoBehaviour b in scene.ToList ().SelectMany (o => o.behaviours ()))
-					if (b.enabled && b.gameObject.activeInHierarchy && !(m == "Start" && b.started)) {
-						if (!b.started) {
-							b.started = true;
-							call (b, "Start");
-						}
-						if (m != "Start")
-							call (b, m);
+			call ("Start");
+			call ("Update");
+			foreach (Routine r in coroutines.ToList ())
+				if (!r.owner.gameObject.activeInHierarchy)
+					coroutines.Remove (r);
+				else if (Time.realtimeSinceStartup >= r.until)
+					step (r);
+			call ("LateUpdate");
+		}
+
+		// On each enabled behaviour of an active object, after its Start if it has not started.
+		static void call (string name)
+		{
+			foreach (MonoBehaviour b in scene.ToList ().SelectMany (o => o.behaviours ()))
+				if (b.enabled && b.gameObject.activeInHierarchy) {
+					if (!b.started) {
+						b.started = true;
+						invoke (b, "Start");
 					}
-			}
+					if (name != "Start")
+						invoke (b, name);
+				}
 		}
 
 		internal static void step (Routine r)
@@ -409,7 +412,7 @@ namespace UnityEngine
 		}
 
 		// Like Unity, an exception in a script is logged and the frame goes on.
-		static void call (MonoBehaviour b, string name)
+		static void invoke (MonoBehaviour b, string name)
 		{
 			try {
 				b.GetType ().GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (b, null);
