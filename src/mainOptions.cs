@@ -308,28 +308,27 @@ public class mainOptions : MonoBehaviour {
 		if ((inputIpText.text != string.Empty) && (inputIpText.text != null)) {
 			PlayerPrefs.SetString("ip", inputIpText.text);
 		}
-		if ((inputPortText.text != string.Empty) && (inputPortText.text != null)) {
-			// int.Parse throws on non-numeric or out-of-range text; the exception would leave the
-			// remaining fields unsaved and the screen open.
-			PlayerPrefs.SetInt("port", int.Parse(inputPortText.text));
+		// Non-numeric or out-of-range text is not parsed and keeps the stored value, like an empty field.
+		if ((inputPortText.text != string.Empty) && (inputPortText.text != null) && int.TryParse(inputPortText.text, out int port)) {
+			PlayerPrefs.SetInt("port", port);
 			
 		}
-		if ((inputToBT.text != string.Empty) && (inputToBT.text != null)) {
-			PlayerPrefs.SetInt("timeout", int.Parse(inputToBT.text));
+		if ((inputToBT.text != string.Empty) && (inputToBT.text != null) && int.TryParse(inputToBT.text, out int timeout)) {
+			PlayerPrefs.SetInt("timeout", timeout);
 		}
 
-		if ((inputDelay.text != string.Empty) && (inputDelay.text != null)) {
-			PlayerPrefs.SetFloat("cmdDelay", float.Parse(inputDelay.text));
-			obdNetwork.cmdDelay = float.Parse(inputDelay.text);
+		if ((inputDelay.text != string.Empty) && (inputDelay.text != null) && float.TryParse(inputDelay.text, out float cmdDelay)) {
+			PlayerPrefs.SetFloat("cmdDelay", cmdDelay);
+			obdNetwork.cmdDelay = cmdDelay;
 		}
 
-		if ((inputLoop.text != string.Empty) && (inputLoop.text != null)) {
-			PlayerPrefs.SetFloat("cmdLoop", float.Parse(inputLoop.text));
-			obdNetwork.cmdLoop = float.Parse(inputLoop.text);
+		if ((inputLoop.text != string.Empty) && (inputLoop.text != null) && float.TryParse(inputLoop.text, out float cmdLoop)) {
+			PlayerPrefs.SetFloat("cmdLoop", cmdLoop);
+			obdNetwork.cmdLoop = cmdLoop;
 		}
 
-		if ((optionTimeoutObd2InputField.text != string.Empty) && (optionTimeoutObd2InputField.text != null)) {
-			PlayerPrefs.SetInt("obd2Timeout", int.Parse(optionTimeoutObd2InputField.text));
+		if ((optionTimeoutObd2InputField.text != string.Empty) && (optionTimeoutObd2InputField.text != null) && int.TryParse(optionTimeoutObd2InputField.text, out int obd2Timeout)) {
+			PlayerPrefs.SetInt("obd2Timeout", obd2Timeout);
 		}
 
 	    PlayerPrefs.Save();
@@ -347,8 +346,8 @@ public class mainOptions : MonoBehaviour {
 	// Ping checking
 	public IEnumerator checkConnection() {
 		// The loop runs only while this screen is active; it checks activeSelf, so a hidden parent
-		// does not stop it. After the screen is hidden the coroutine ends, and it is started again
-		// only from Start.
+		// does not stop it. After the screen is hidden the coroutine ends, and Main.showOptions starts
+		// it again when the screen opens.
 		while (gameObject.activeSelf) {
 			//WIFI
 			if (Application.platform == RuntimePlatform.Android) {
