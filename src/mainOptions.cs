@@ -48,7 +48,6 @@ public class mainOptions : MonoBehaviour {
     public Text uiTeextOptionReseau;
     public Toggle mphToggle;
     public mainLangue mainLanguage;
-    static Dictionary<string, int> bk;
 	// Use this for initialization
 	void Start () {
 
