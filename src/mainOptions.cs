@@ -31,7 +31,7 @@ public class mainOptions : MonoBehaviour {
 	Button cancelOptionsButton;
 	public GameObject mainCanvas;
 	bool isBTActive;
-	bool isWIFIAActive;
+	bool isWIFIActive;
 	public string networkMode;
 	Text toBTText, delayText, loopText;
 	InputField inputToBT, inputDelay, inputLoop;
@@ -191,7 +191,7 @@ public class mainOptions : MonoBehaviour {
 				pingBT.color = Color.red;
 		}
 		// WIFI
-		if (isWIFIAActive) {
+		if (isWIFIActive) {
 				pingWIFI.color =  Color.green;
 		}
 		else {
@@ -359,7 +359,7 @@ public class mainOptions : MonoBehaviour {
 				// The Java side reports the opposite state for Bluetooth, so its result is
 				// inverted before it is shown.
 				isBTActive = !isBlueActive; // La fonction retourne un booléen désactivé
-				isWIFIAActive = isWifiActive;
+				isWIFIActive = isWifiActive;
 			}
 			
 
