@@ -212,8 +212,7 @@ public class mainOptions : MonoBehaviour {
             GameObject pnl = Instantiate(Resources.Load("protoPanel")) as GameObject;
             //Set the text
             pnl.transform.Find("protoBruteText").GetComponent<Text>().text = commande;
-            string textLang = getProto(commande);
-            pnl.transform.Find("protoTranslateText").GetComponent<Text>().text = textLang;
+            pnl.transform.Find("protoTranslateText").GetComponent<Text>().text = getProto(commande);
             //Set the btn
             pnl.transform.Find("protoSelectButton").GetComponent<Button>().onClick.AddListener(() => {
                 selectProto(commande);
@@ -353,13 +352,11 @@ public class mainOptions : MonoBehaviour {
 				AndroidJavaClass javaCommand = new AndroidJavaClass("net.lorrara.obd2.javaCommands");
 				AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 				AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-				bool isBlueActive = javaCommand.CallStatic<bool>("blueTooth");
-				bool isWifiActive = javaCommand.CallStatic<bool>("wifi",currentActivity);
 
 				// The Java side reports the opposite state for Bluetooth, so its result is
 				// inverted before it is shown.
-				isBTActive = !isBlueActive; // La fonction retourne un booléen désactivé
-				isWIFIActive = isWifiActive;
+				isBTActive = !javaCommand.CallStatic<bool>("blueTooth"); // La fonction retourne un booléen désactivé
+				isWIFIActive = javaCommand.CallStatic<bool>("wifi",currentActivity);
 			}
 			
 
